@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/*
+ * This class handles the collision detection, scene transition etc of the game's central town map hub.
+ */
+public class TownMap {
+	public TownMap()
+	{
+	}
+}
