@@ -465,6 +465,29 @@ public class RPGSceneManager : MonoBehaviour {
 	
 		ScreenFitter.getInstance().updateCalculations();
 		
+		// the odd job: its text, then the pay, then back to the conversation ...
+		if(doingJob)
+		{
+			jobTimer += offset;
+			
+			if((jobPhase == 0) && (jobTimer >= jobPhase0Time))
+			{
+				jobPhase = 1;
+				jobTimer = 0;
+				ShopSettings.getInstance().playerMoney += scenes[currentScene].getCurrentNPC().jobReward;
+				ShopSettings.getInstance().save();
+				Save();
+			}
+			else if((jobPhase == 1) && (jobTimer >= jobPhase1Time))
+			{
+				doingJob = false;
+				scenes[currentScene].getCurrentNPC().switchToRandomConversationNode();
+				speechBubbleTransitionState = TRANSITIONING_IN;
+				npcTransitionState = TRANSITIONING_IN;
+				buttonTransitionState = TRANSITIONING_IN;
+			}
+		}
+		
 		int count = 0;
 		
 		if((scenes[currentScene] != null) && (shop == null) && (inventoryScreen == null))

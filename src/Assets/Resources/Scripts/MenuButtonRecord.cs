@@ -17,7 +17,7 @@ public class MenuButtonRecord {
 	private Texture2D deHighlightedTexture;
 	
 	public MenuButtonRecord(int theButtonIndex, int theNextButtonOnUp, int theNextButtonOnDown, int theNextButtonOnLeft, int theNextButtonOnRight,
-		Texture2D theSelectedTexture, Texture2D theDeSelectedTexture, Texture2D theHighlightedTexture, Texture2D theDeHighlightedTexture) {
+		Texture2D theSelectedTexture, Texture2D theDeSelectedTexture, Texture2D theHighlightedTexture, Texture2D theDeHighlightedTexture = null) {
 		buttonIndex = theButtonIndex;
 		nextButtonOnUp = theNextButtonOnUp;
 		nextButtonOnDown = theNextButtonOnDown;

@@ -263,6 +263,7 @@ GlobalStyles.getInstance().normalStyles[GlobalStyles.LARGE]);
 				PlayerPrefs.DeleteAll();
 				PlayerPrefs.Save ();
 				ShopSettings.getInstance().playerMoney = 0;
+				ShopSettings.getInstance().load();
 				QuestLog.ClearAll();
 				Inventory.ClearAll();
 				PlayerPrefs.Save();

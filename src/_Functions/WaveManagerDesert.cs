@@ -1,0 +1,4 @@
+//Inferno: no ships of its own, runs the plain wave manager
+public class WaveManagerDesert : WaveManager
+{
+}

@@ -1,0 +1,4 @@
+//Sustania: no ships of its own, runs the plain wave manager
+public class WaveManagerTundra : WaveManager
+{
+}
