@@ -40,6 +40,24 @@ public class OptionsTests
 		return EngineRuntime.GameObjects.Any(go => go.name.StartsWith(prefab) && go.audio.isPlaying);
 	}
 
+	// Money, a purchase, an item, a quest, a high score, a medal and an unlock, all saved.
+	static void MakeProgress()
+	{
+		ShopSettings shop = ShopSettings.getInstance();
+		shop.playerMoney = 900;
+		shop.shopItemRecords[0].purchased = shop.shopItemRecords[0].active = true;
+		shop.shopItemRecords[1].locked = false;
+		shop.save();
+		Inventory.AddItem(InventoryDictionary.CEDAR, 2);
+		Inventory.Save();
+		QuestLog.startQuest(0);
+		QuestLog.Save();
+		ScoreKeeper.missionHighScores[ScoreKeeper.THEME_FOREST, 0] = 5000;
+		ScoreKeeper.missionLocked[ScoreKeeper.THEME_FOREST, 1] = false;
+		ScoreKeeper.setGradeForLevel(ScoreKeeper.THEME_FOREST, 0, (int)ScoreKeeper.Grade.B);
+		ScoreKeeper.Save();
+	}
+
 	[Fact]
 	public void OptionsFromTheAreaMenuToggleMusicShowCreditsAndGoBack()
 	{
@@ -82,19 +100,8 @@ public class OptionsTests
 	public void DeletingPlayerDataRestartsAsANewPlayer()
 	{
 		host.Start();
+		MakeProgress();
 		ShopSettings shop = ShopSettings.getInstance();
-		shop.playerMoney = 900;
-		shop.shopItemRecords[0].purchased = shop.shopItemRecords[0].active = true;
-		shop.shopItemRecords[1].locked = false;
-		shop.save();
-		Inventory.AddItem(InventoryDictionary.CEDAR, 2);
-		Inventory.Save();
-		QuestLog.startQuest(0);
-		QuestLog.Save();
-		ScoreKeeper.missionHighScores[ScoreKeeper.THEME_FOREST, 0] = 5000;
-		ScoreKeeper.missionLocked[ScoreKeeper.THEME_FOREST, 1] = false;
-		ScoreKeeper.setGradeForLevel(ScoreKeeper.THEME_FOREST, 0, (int)ScoreKeeper.Grade.B);
-		ScoreKeeper.Save();
 
 		host.Load("options scene");
 		host.Wait(0.7);
@@ -162,17 +169,7 @@ public class OptionsTests
 		{
 			host = new Host(file);
 			host.Start();
-			ShopSettings.getInstance().playerMoney = 321;
-			ShopSettings.getInstance().shopItemRecords[0].purchased = true;
-			ShopSettings.getInstance().save();
-			Inventory.AddItem(InventoryDictionary.MAPLE, 3);
-			Inventory.Save();
-			QuestLog.startQuest(1);
-			QuestLog.Save();
-			ScoreKeeper.missionHighScores[ScoreKeeper.THEME_FOREST, 2] = 777;
-			ScoreKeeper.missionLocked[ScoreKeeper.THEME_FOREST, 2] = false;
-			ScoreKeeper.setGradeForLevel(ScoreKeeper.THEME_FOREST, 2, (int)ScoreKeeper.Grade.C);
-			ScoreKeeper.Save();
+			MakeProgress();
 			host.Quit();
 
 			// A new process: nothing but the file remembers.
@@ -183,13 +180,13 @@ public class OptionsTests
 			host.Start();
 			ShopSettings.getInstance().load();
 
-			Assert.Equal(321, ShopSettings.getInstance().playerMoney);
+			Assert.Equal(900, ShopSettings.getInstance().playerMoney);
 			Assert.True(ShopSettings.getInstance().shopItemRecords[0].purchased);
-			Assert.Equal(3, Inventory.GetQuantityOfItem(InventoryDictionary.MAPLE));
-			Assert.Contains(QuestLog.GetQuest(1), QuestLog.GetStartedQuests());
-			Assert.Equal(777, ScoreKeeper.missionHighScores[ScoreKeeper.THEME_FOREST, 2]);
-			Assert.False(ScoreKeeper.missionLocked[ScoreKeeper.THEME_FOREST, 2]);
-			Assert.Equal((int)ScoreKeeper.Grade.C, ScoreKeeper.getGradeForLevel(ScoreKeeper.THEME_FOREST, 2));
+			Assert.Equal(2, Inventory.GetQuantityOfItem(InventoryDictionary.CEDAR));
+			Assert.Contains(QuestLog.GetQuest(0), QuestLog.GetStartedQuests());
+			Assert.Equal(5000, ScoreKeeper.missionHighScores[ScoreKeeper.THEME_FOREST, 0]);
+			Assert.False(ScoreKeeper.missionLocked[ScoreKeeper.THEME_FOREST, 1]);
+			Assert.Equal((int)ScoreKeeper.Grade.B, ScoreKeeper.getGradeForLevel(ScoreKeeper.THEME_FOREST, 0));
 		}
 		finally
 		{
