@@ -1,5 +1,5 @@
 // The host's part: Unity's build settings (the scene table), a loop that runs frames in real time,
-// and the typed commands of DESIGN.md. Used by the example program and by the tests.
+// and the typed commands of README.md. Used by the example program and by the tests.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -151,7 +151,7 @@ public class Host
 
 	public void Quit() { PlayerPrefs.HostWrite(); }
 
-	// Runs one command line of DESIGN.md; returns what it prints (screen, objects), or "".
+	// Runs one command line of README.md; returns what it prints (screen, objects), or "".
 	public string Execute(string commandLine)
 	{
 		string line = commandLine.Trim();

@@ -1,4 +1,4 @@
-// The example: starts the game at "warning scene" and reads the commands of DESIGN.md from standard input.
+// The example: starts the game at "warning scene" and reads the commands of README.md from standard input.
 //   dotnet run --project example -- [--prefs FILE]
 using System;
 

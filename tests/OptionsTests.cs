@@ -153,11 +153,13 @@ public class OptionsTests
 	public void TutorialClickStartsAMissionWithTheShopsStartingHealth()
 	{
 		host.Start();
+		ShopSettings.getInstance().shopItemRecords[0].purchased = ShopSettings.getInstance().shopItemRecords[0].active = true;
+		ScoreKeeper.startingHealth = 0;
 		host.Load("TutorialScreenBehaviour");
 		Assert.Contains("USE THE ARROW KEYS", Screen());
 		host.ClickAt(512, 384);
 		WaitForScene("test scene", 1);
-		Assert.Equal(ShopSettings.getInstance().startingHealth, ScoreKeeper.startingHealth);
+		Assert.Equal(8, ScoreKeeper.startingHealth);   // the Extra Heart's
 		Assert.Contains("SCORE", Screen());
 	}
 

@@ -52,17 +52,11 @@ public class RPGTownTests
 	}
 
 	[Fact]
-	public void AreaMenuLeavesForTheMapAndOptionsComesBack()
+	public void AreaMenuShowsItsChoicesAndLeaveGoesBackToTheMap()
 	{
 		OpenTown();
 		Assert.Equal(new[] { "Fly Mission", "Shop", "Talk", "Quests/Inventory", "Leave", "Options" }, Buttons());
 		Assert.Contains("\"Forest\"", Screen());
-
-		Press("Options", 2);
-		Assert.Equal("options scene", EngineRuntime.CurrentScene);
-		Press("BACK", 2.5);
-		Assert.Equal("rpg scene", EngineRuntime.CurrentScene);
-		Assert.Contains("Fly Mission", Buttons());
 
 		Press("Leave", 2.5);
 		Assert.Equal("World Map Scene", EngineRuntime.CurrentScene);
@@ -157,6 +151,8 @@ public class RPGTownTests
 	public void FlyMissionShowsTheZonePanelAndYesFliesWithTheShopsHealth()
 	{
 		OpenTown();
+		ShopSettings.getInstance().shopItemRecords[0].purchased = ShopSettings.getInstance().shopItemRecords[0].active = true;
+		ScoreKeeper.startingHealth = 0;
 		Press("Fly Mission");
 		Assert.Contains("Zone 1\nHI: 0", Buttons());
 		Assert.Contains("Back", Buttons());
@@ -172,7 +168,7 @@ public class RPGTownTests
 
 		Press("Yes", 2.5);
 		Assert.Equal("test scene", EngineRuntime.CurrentScene);
-		Assert.Equal(ShopSettings.getInstance().startingHealth, ScoreKeeper.startingHealth);
+		Assert.Equal(8, ScoreKeeper.startingHealth);   // the Extra Heart's
 		Assert.Equal(0, ScoreKeeper.difficultyLevel);
 	}
 

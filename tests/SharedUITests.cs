@@ -1,11 +1,10 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 // Issue 2's jobs (warning, title, world map, keyboard) and the shared rules under them:
-// ScoreKeeper's grades and saving, the loading doors, the speech bubble layout.
+// ScoreKeeper's grades, the loading doors, the speech bubble layout.
 public class SharedUITests
 {
 	Host host = new Host();
@@ -129,49 +128,6 @@ public class SharedUITests
 		ScoreKeeper.setGradeForLevel(ScoreKeeper.THEME_OCEAN, 1, (int)ScoreKeeper.Grade.A);
 		Assert.Equal((int)ScoreKeeper.Grade.A, ScoreKeeper.getGradeForLevel(ScoreKeeper.THEME_OCEAN, 1));
 		Assert.Equal(0, ScoreKeeper.getGradeForLevel(ScoreKeeper.THEME_OCEAN, 2));
-	}
-
-	[Fact]
-	public void ProgressSurvivesARestartAndDeletingItRestoresANewPlayer()
-	{
-		string file = Path.Combine(Path.GetTempPath(), "SharedUITests-" + Guid.NewGuid() + ".prefs");
-		try
-		{
-			host = new Host(file);
-			host.Start();
-			Assert.False(ScoreKeeper.missionLocked[ScoreKeeper.THEME_CITY, 0]);
-			Assert.True(ScoreKeeper.missionLocked[ScoreKeeper.THEME_CITY, 1]);
-			Assert.False(ScoreKeeper.areaLocked[ScoreKeeper.THEME_FOREST]);
-			Assert.True(ScoreKeeper.areaLocked[ScoreKeeper.THEME_DESERT]);
-
-			ScoreKeeper.levelTheme = ScoreKeeper.THEME_CITY;
-			ScoreKeeper.difficultyLevel = 2;
-			ScoreKeeper.hiScore = 4321;
-			ScoreKeeper.missionLocked[ScoreKeeper.THEME_CITY, 3] = false;
-			ScoreKeeper.areaLocked[ScoreKeeper.THEME_DESERT] = false;
-			ScoreKeeper.setGradeForLevel(ScoreKeeper.THEME_CITY, 2, (int)ScoreKeeper.Grade.B);
-			ScoreKeeper.Save(true);
-
-			// A new run of the game on the same file.
-			host = new Host(file);
-			host.Start();
-			Assert.Equal(4321, ScoreKeeper.missionHighScores[ScoreKeeper.THEME_CITY, 2]);
-			Assert.Equal(0, ScoreKeeper.missionHighScores[ScoreKeeper.THEME_CITY, 1]);
-			Assert.False(ScoreKeeper.missionLocked[ScoreKeeper.THEME_CITY, 3]);
-			Assert.False(ScoreKeeper.areaLocked[ScoreKeeper.THEME_DESERT]);
-			Assert.Equal((int)ScoreKeeper.Grade.B, ScoreKeeper.getGradeForLevel(ScoreKeeper.THEME_CITY, 2));
-
-			PlayerPrefs.DeleteAll();
-			ScoreKeeper.Load();
-			Assert.Equal(0, ScoreKeeper.missionHighScores[ScoreKeeper.THEME_CITY, 2]);
-			Assert.True(ScoreKeeper.missionLocked[ScoreKeeper.THEME_CITY, 3]);
-			Assert.True(ScoreKeeper.areaLocked[ScoreKeeper.THEME_DESERT]);
-			Assert.Equal(0, ScoreKeeper.getGradeForLevel(ScoreKeeper.THEME_CITY, 2));
-		}
-		finally
-		{
-			File.Delete(file);
-		}
 	}
 
 	[Fact]

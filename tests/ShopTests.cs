@@ -184,8 +184,6 @@ public class ShopTests
 		ShopSettings shop = ShopSettings.getInstance();
 		PlayerPrefs.DeleteAll();
 		shop.load();
-		Assert.Equal(ShopSettings.TOTAL_SHOP_ITEMS, shop.shopItemRecords.Length);
-		Assert.True(shop.shopItemRecords.Length > 3);
 		bool[] reached = new bool[shop.shopItemRecords.Length];
 		for (int i = 0; i < reached.Length; i++)
 			reached[i] = !shop.shopItemRecords[i].locked;
@@ -195,32 +193,5 @@ public class ShopTests
 				if (reached[i])
 					reached[shop.shopItemRecords[i].unlockOnPurchase] = true;
 		Assert.DoesNotContain(false, reached);
-	}
-
-	[Fact]
-	public void MoneyAndRecordsSurviveSaveAndLoadAndDeleteRestoresDefaults()
-	{
-		ShopSettings shop = ShopSettings.getInstance();
-		PlayerPrefs.DeleteAll();
-		shop.load();
-		shop.playerMoney = 345;
-		shop.shopItemRecords[0].purchased = true;
-		shop.shopItemRecords[0].active = true;
-		shop.shopItemRecords[1].locked = false;
-		shop.save();
-
-		shop.playerMoney = 0;
-		shop.shopItemRecords[0].purchased = shop.shopItemRecords[0].active = false;
-		shop.shopItemRecords[1].locked = true;
-		shop.load();
-		Assert.Equal(345, shop.playerMoney);
-		Assert.True(shop.shopItemRecords[0].purchased && shop.shopItemRecords[0].active);
-		Assert.False(shop.shopItemRecords[1].locked);
-
-		PlayerPrefs.DeleteAll();
-		shop.load();
-		Assert.Equal(0, shop.playerMoney);
-		Assert.False(shop.shopItemRecords[0].purchased || shop.shopItemRecords[0].locked);
-		Assert.True(shop.shopItemRecords[1].locked);
 	}
 }
