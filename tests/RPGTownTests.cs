@@ -66,7 +66,9 @@ public class RPGTownTests
 	public void TalkShowsThePortraitTypesTheGreetingAndByeReturnsToTheList()
 	{
 		OpenTown();
-		Press("Talk");
+		Assert.True(host.Click("Talk"));
+		host.Frame();
+		Press("Leave");   // while the buttons slide out: Talk's press stands
 		Assert.Equal(new[] { "Hajime", "Maalik", "Back" }, Buttons());
 
 		Press("Hajime", 2.5);

@@ -184,6 +184,19 @@ public class ShooterTests
 	}
 
 	[Fact]
+	public void TundraAndDesertShipsUseTheDefaultShip()
+	{
+		host.Start();
+		foreach (int theme in new[] { ScoreKeeper.THEME_TUNDRA, ScoreKeeper.THEME_DESERT })
+		{
+			ScoreKeeper.levelTheme = theme;
+			host.Load("test scene");
+			Assert.StartsWith("Enemy Ship Prefab", Main.instance.allocateEnemyShip(0).gameObject.name);
+		}
+		ScoreKeeper.levelTheme = ScoreKeeper.THEME_FOREST;
+	}
+
+	[Fact]
 	public void ReturnPausesResumeContinuesAndQuitGoesBackToTown()
 	{
 		FlyForestZone1();

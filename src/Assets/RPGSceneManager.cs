@@ -1456,6 +1456,11 @@ public class RPGSceneManager : MonoBehaviour {
 	
 	private void onButtonPress(int buttonIndex)
 	{
+		if(buttonTransitionState != NOT_TRANSITIONING) //a press while the buttons slide out keeps the first press's action
+		{
+			return;
+		}
+		
 		buttonActionCode = scenes[currentScene].getCurrentButtonSet().buttons[buttonIndex].actionCode;
 		buttonActionArg = scenes[currentScene].getCurrentButtonSet().buttons[buttonIndex].actionArg;
 		
@@ -1464,6 +1469,11 @@ public class RPGSceneManager : MonoBehaviour {
 	
 	private void onBackPress()
 	{	
+		if(buttonTransitionState != NOT_TRANSITIONING)
+		{
+			return;
+		}
+		
 		buttonActionCode = scenes[currentScene].getCurrentButtonSet().backCode;
 		
 		if (buttonActionCode != 25)

@@ -1578,9 +1578,11 @@ public class Main : MonoBehaviour
 						break;
 					case ScoreKeeper.THEME_TUNDRA:
 						temp="tundra_level_ships/";
+						enemyShipGFX[type,enemyShipGFXCounts[type]]=Instantiate(Resources.Load("Enemy Ship Prefab")) as GameObject;
 						break;
 					case ScoreKeeper.THEME_DESERT:
 						temp="desert_level_ships/";
+						enemyShipGFX[type,enemyShipGFXCounts[type]]=Instantiate(Resources.Load("Enemy Ship Prefab")) as GameObject;
 						break;
 					case ScoreKeeper.THEME_FOREST:
 						//graphics from the Release version which were working, replaced by the Mobile versions which are PROBABLY prettier
