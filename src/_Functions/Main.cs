@@ -371,8 +371,8 @@ public class Main : MonoBehaviour
 		rightPressed=false;
 		firePressed=false;
 		
-		hashBuckets=new BaseShip[100,100];
-		hashBucketTotals=new int[100];
+		hashBuckets=new BaseShip[BaseShip.MAX_HASH_BUCKETS,100];
+		hashBucketTotals=new int[BaseShip.MAX_HASH_BUCKETS];
 		playerBullets=new Bullet[MAX_PLAYER_BULLETS];	//if you change this size, UPDATE IT IN THE HASH STRUCTURES TOO!!!!!!!!!
 		playerBulletGFX=new GameObject[MAX_PLAYER_BULLETS];
 		playerBulletHashBuckets=new Bullet[BaseShip.MAX_HASH_BUCKETS,MAX_PLAYER_BULLETS];
@@ -608,7 +608,7 @@ public class Main : MonoBehaviour
 				BUILDING_GRID_HEIGHT=6;
 				break;
 		}
-		bgPlaneManager.AddLevel(3, 3, 20, 20, new Vector3(0.0f, -buildingGridYSpeed, 0.0f), new Vector3(0, 22.5f, groundZVal), groundPrefab);
+		bgPlaneManager.AddLevel(3, 3, planeSize, planeSize, new Vector3(0.0f, -buildingGridYSpeed, 0.0f), new Vector3(0, 22.5f, groundZVal), groundPrefab);
 		
 		doInitialGridBuild();
 		
@@ -670,7 +670,7 @@ public class Main : MonoBehaviour
 	
 	private void updateTouchMousePosition()
 	{
-		float ratio=(300.0f/Screen.height);
+		float ratio=(BaseShip.FIELD_HEIGHT/Screen.height);
 		touchMovementCurrentY=(Input.mousePosition.y*ratio);
 		touchMovementCurrentX=(Input.mousePosition.x*ratio);
 	}
@@ -886,18 +886,18 @@ public class Main : MonoBehaviour
 
 	private void printOutGrid()
 	{
-		string bufouer=string.Empty;
+		string gridText=string.Empty;
 		for(int r=0;r<BUILDING_GRID_HEIGHT;r++)
 		{
 			for(int c=0;c<BUILDING_GRID_WIDTH;c++)
 			{
-				string tempnum=buildingGridIndices[c,r].ToString();
-				while(tempnum.Length<6)
+				string cellText=buildingGridIndices[c,r].ToString();
+				while(cellText.Length<6)
 				{
-					tempnum="0"+tempnum;
+					cellText="0"+cellText;
 				}
 				
-				bufouer+=tempnum+",";
+				gridText+=cellText+",";
 			}
 		}
 	}
@@ -945,7 +945,7 @@ public class Main : MonoBehaviour
 		}
 		
 		//draw health bar
-		float healthPercentage=(((float)playerShip.health)/((float)ScoreKeeper.startingHealth));
+		float healthPercentage=(((float)playerShip.health)/ScoreKeeper.startingHealth);
 		
 		if(healthPercentage<0)
 		{
@@ -1371,7 +1371,7 @@ public class Main : MonoBehaviour
 		{
 			buildings[i]=new Building();
 			
-			int thisGFXToSpawn=(int)(random.Next(5));
+			int thisGFXToSpawn=random.Next(5);
 			switch(ScoreKeeper.levelTheme)
 			{
 				case ScoreKeeper.THEME_CITY:
@@ -1475,8 +1475,7 @@ public class Main : MonoBehaviour
 	
 	public static GameObject MakeExplosion()
 	{
-		GameObject go=Instantiate(Resources.Load("Explosion2D")) as GameObject;
-		return go;
+		return Instantiate(Resources.Load("Explosion2D")) as GameObject;
 	}
 	
 	public static void DestroyGameObject(GameObject toDestroy)
@@ -1523,28 +1522,28 @@ public class Main : MonoBehaviour
 			}
 			else
 			{
-				string temp=string.Empty;
+				string shipPrefabFolder=string.Empty;
 				switch(ScoreKeeper.levelTheme)
 				{
 					case ScoreKeeper.THEME_CITY:
 						//graphics from the Release version which were working, replaced by the Mobile versions which are prettier
-						temp="city_level_ships_mobile/";
+						shipPrefabFolder="city_level_ships_mobile/";
 						switch(type)
 						{
 						case 0:
-							enemyShipGFX[type,enemyShipGFXCounts[type]]=Instantiate(Resources.Load(temp+"Tie_Inspired")) as GameObject;
+							enemyShipGFX[type,enemyShipGFXCounts[type]]=Instantiate(Resources.Load(shipPrefabFolder+"Tie_Inspired")) as GameObject;
 							break;
 						case 1:
-							enemyShipGFX[type,enemyShipGFXCounts[type]]=Instantiate(Resources.Load(temp+"Four_Engine")) as GameObject;
+							enemyShipGFX[type,enemyShipGFXCounts[type]]=Instantiate(Resources.Load(shipPrefabFolder+"Four_Engine")) as GameObject;
 							break;
 						case 2:
-							enemyShipGFX[type,enemyShipGFXCounts[type]]=Instantiate(Resources.Load(temp+"ww2_inspired")) as GameObject;
+							enemyShipGFX[type,enemyShipGFXCounts[type]]=Instantiate(Resources.Load(shipPrefabFolder+"ww2_inspired")) as GameObject;
 							break;
 						case 3:
-							enemyShipGFX[type,enemyShipGFXCounts[type]]=Instantiate(Resources.Load(temp+"Fifties_Car")) as GameObject;
+							enemyShipGFX[type,enemyShipGFXCounts[type]]=Instantiate(Resources.Load(shipPrefabFolder+"Fifties_Car")) as GameObject;
 							break;
 						case 4:
-							enemyShipGFX[type,enemyShipGFXCounts[type]]=Instantiate(Resources.Load(temp+"Evil_Ring")) as GameObject;
+							enemyShipGFX[type,enemyShipGFXCounts[type]]=Instantiate(Resources.Load(shipPrefabFolder+"Evil_Ring")) as GameObject;
 							break;
 						default:
 							enemyShipGFX[type,enemyShipGFXCounts[type]]=Instantiate(Resources.Load("Enemy Ship Prefab")) as GameObject;
@@ -1553,23 +1552,23 @@ public class Main : MonoBehaviour
 						break;
 					case ScoreKeeper.THEME_OCEAN:
 						//graphics from the Release version which were working, replaced by the Mobile versions which are PROBABLY prettier
-						temp="sea_level_ships_mobile/";
+						shipPrefabFolder="sea_level_ships_mobile/";
 						switch(type)
 						{
 						case 0:
-							enemyShipGFX[type,enemyShipGFXCounts[type]]=Instantiate(Resources.Load(temp+"Sea_Transport")) as GameObject;
+							enemyShipGFX[type,enemyShipGFXCounts[type]]=Instantiate(Resources.Load(shipPrefabFolder+"Sea_Transport")) as GameObject;
 							break;
 						case 1:
-							enemyShipGFX[type,enemyShipGFXCounts[type]]=Instantiate(Resources.Load(temp+"Eyeball")) as GameObject;
+							enemyShipGFX[type,enemyShipGFXCounts[type]]=Instantiate(Resources.Load(shipPrefabFolder+"Eyeball")) as GameObject;
 							break;
 						case 2:
-							enemyShipGFX[type,enemyShipGFXCounts[type]]=Instantiate(Resources.Load(temp+"Sea_Big_Wing")) as GameObject;
+							enemyShipGFX[type,enemyShipGFXCounts[type]]=Instantiate(Resources.Load(shipPrefabFolder+"Sea_Big_Wing")) as GameObject;
 							break;
 						case 3:
-							enemyShipGFX[type,enemyShipGFXCounts[type]]=Instantiate(Resources.Load(temp+"Player Trident")) as GameObject;
+							enemyShipGFX[type,enemyShipGFXCounts[type]]=Instantiate(Resources.Load(shipPrefabFolder+"Player Trident")) as GameObject;
 							break;
 						case 4:
-							enemyShipGFX[type,enemyShipGFXCounts[type]]=Instantiate(Resources.Load(temp+"Toothy_Wolf")) as GameObject;
+							enemyShipGFX[type,enemyShipGFXCounts[type]]=Instantiate(Resources.Load(shipPrefabFolder+"Toothy_Wolf")) as GameObject;
 							break;
 						default:
 							enemyShipGFX[type,enemyShipGFXCounts[type]]=Instantiate(Resources.Load("Enemy Ship Prefab")) as GameObject;
@@ -1577,32 +1576,32 @@ public class Main : MonoBehaviour
 						}
 						break;
 					case ScoreKeeper.THEME_TUNDRA:
-						temp="tundra_level_ships/";
+						shipPrefabFolder="tundra_level_ships/";
 						enemyShipGFX[type,enemyShipGFXCounts[type]]=Instantiate(Resources.Load("Enemy Ship Prefab")) as GameObject;
 						break;
 					case ScoreKeeper.THEME_DESERT:
-						temp="desert_level_ships/";
+						shipPrefabFolder="desert_level_ships/";
 						enemyShipGFX[type,enemyShipGFXCounts[type]]=Instantiate(Resources.Load("Enemy Ship Prefab")) as GameObject;
 						break;
 					case ScoreKeeper.THEME_FOREST:
 						//graphics from the Release version which were working, replaced by the Mobile versions which are PROBABLY prettier
-						temp="forest_level_ships_mobile/";
+						shipPrefabFolder="forest_level_ships_mobile/";
 						switch(type)
 						{
 						case 0:
-							enemyShipGFX[type,enemyShipGFXCounts[type]]=Instantiate(Resources.Load(temp+"Forest_Double_Header")) as GameObject;
+							enemyShipGFX[type,enemyShipGFXCounts[type]]=Instantiate(Resources.Load(shipPrefabFolder+"Forest_Double_Header")) as GameObject;
 							break;
 						case 1:
-							enemyShipGFX[type,enemyShipGFXCounts[type]]=Instantiate(Resources.Load(temp+"Enemy Insect")) as GameObject;
+							enemyShipGFX[type,enemyShipGFXCounts[type]]=Instantiate(Resources.Load(shipPrefabFolder+"Enemy Insect")) as GameObject;
 							break;
 						case 2:
-							enemyShipGFX[type,enemyShipGFXCounts[type]]=Instantiate(Resources.Load(temp+"Enemy Pterodactyl")) as GameObject;
+							enemyShipGFX[type,enemyShipGFXCounts[type]]=Instantiate(Resources.Load(shipPrefabFolder+"Enemy Pterodactyl")) as GameObject;
 							break;
 						case 3:
-							enemyShipGFX[type,enemyShipGFXCounts[type]]=Instantiate(Resources.Load(temp+"Forest_Asym_BG")) as GameObject;
+							enemyShipGFX[type,enemyShipGFXCounts[type]]=Instantiate(Resources.Load(shipPrefabFolder+"Forest_Asym_BG")) as GameObject;
 							break;
 						case 4:
-							enemyShipGFX[type,enemyShipGFXCounts[type]]=Instantiate(Resources.Load(temp+"Forest_Big_Gun")) as GameObject;
+							enemyShipGFX[type,enemyShipGFXCounts[type]]=Instantiate(Resources.Load(shipPrefabFolder+"Forest_Big_Gun")) as GameObject;
 							break;
 						default:
 							enemyShipGFX[type,enemyShipGFXCounts[type]]=Instantiate(Resources.Load("Enemy Ship Prefab")) as GameObject;
@@ -1652,8 +1651,7 @@ public class Main : MonoBehaviour
 	void Update()
 	{
 		//determine time elapsed
-		System.DateTime time=System.DateTime.Now;
-		long currentTime=time.Ticks;
+		long currentTime=System.DateTime.Now.Ticks;
 		
 		long used=currentTime-lastTime;
 		lastTime=currentTime;
