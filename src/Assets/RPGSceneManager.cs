@@ -69,7 +69,7 @@ public class RPGSceneManager : MonoBehaviour {
 	float jobPhase1Time = 20000000.0f;
 	float jobTimer;
 	
-	GameObject hangarAmbiencePlayer;
+	GameObject forestAmbiencePlayer;
 	GameObject cityAmbiencePlayer;
 	GameObject harbourAmbiencePlayer;
 	GameObject clickSoundPlayer;
@@ -127,19 +127,17 @@ public class RPGSceneManager : MonoBehaviour {
 		aMedalTexture = Instantiate(Resources.Load("Medals/Gold Medal")) as Texture2D;
 		
 		// load sounds ...
-		int currentCity = ScoreKeeper.levelTheme;
-		
-		switch(currentCity)
+		switch(ScoreKeeper.levelTheme)
 		{
-		case 3:
-			hangarAmbiencePlayer = Instantiate(Resources.Load("ForestAmbiencePlayer")) as GameObject;
+		case ScoreKeeper.THEME_FOREST:
+			forestAmbiencePlayer = Instantiate(Resources.Load("ForestAmbiencePlayer")) as GameObject;
 			break;
 		
-		case 1:
+		case ScoreKeeper.THEME_CITY:
 			cityAmbiencePlayer = Instantiate(Resources.Load("CityAmbiencePlayer")) as GameObject;
 			break;
 			
-		case 2:
+		case ScoreKeeper.THEME_OCEAN:
 			harbourAmbiencePlayer = Instantiate(Resources.Load("HarbourAmbiencePlayer")) as GameObject;
 			break;
 			
@@ -328,15 +326,15 @@ public class RPGSceneManager : MonoBehaviour {
 	public void gotoScene(int sceneNumber)
 	{		
 		// stop the background sounds ...
-		if(currentScene == 3)
+		if(currentScene == ScoreKeeper.THEME_FOREST)
 		{
-			hangarAmbiencePlayer.audio.Stop();
+			forestAmbiencePlayer.audio.Stop();
 		}
-		else if(currentScene == 1)
+		else if(currentScene == ScoreKeeper.THEME_CITY)
 		{
 			cityAmbiencePlayer.audio.Stop();
 		}
-		else if(currentScene == 2)
+		else if(currentScene == ScoreKeeper.THEME_OCEAN)
 		{
 			harbourAmbiencePlayer.audio.Stop();
 		}
@@ -395,15 +393,15 @@ public class RPGSceneManager : MonoBehaviour {
 			tipText = string.Empty;
 		}
 		
-		if(currentScene == 3)
+		if(currentScene == ScoreKeeper.THEME_FOREST)
 		{
-			hangarAmbiencePlayer.audio.Play();
+			forestAmbiencePlayer.audio.Play();
 		}
-		else if(currentScene == 1)
+		else if(currentScene == ScoreKeeper.THEME_CITY)
 		{
 			cityAmbiencePlayer.audio.Play();
 		}
-		else if(currentScene == 2)
+		else if(currentScene == ScoreKeeper.THEME_OCEAN)
 		{
 			harbourAmbiencePlayer.audio.Play();
 		}
@@ -424,7 +422,7 @@ public class RPGSceneManager : MonoBehaviour {
 	
 	private void setAllButtonsToShowing()
 	{
-		for(int i=0; i<6; i++)
+		for(int i=0; i<RPGButtonSet.TOTAL_BUTTONS; i++)
 		{
 		
 			scenes[currentScene].getCurrentButtonSet().buttons[i].x = ScreenFitter.getInstance().rpgButtonShowingXs[i];
@@ -435,7 +433,7 @@ public class RPGSceneManager : MonoBehaviour {
 	
 	private void setAllButtonsToHidden()
 	{
-		for(int i=0; i<6; i++)
+		for(int i=0; i<RPGButtonSet.TOTAL_BUTTONS; i++)
 		{
 			scenes[currentScene].getCurrentButtonSet().buttons[i].x = ScreenFitter.getInstance().rpgButtonHiddenXs[i];
 			scenes[currentScene].getCurrentButtonSet().buttons[i].y = ScreenFitter.getInstance().rpgButtonHiddenYs[i];
@@ -1092,23 +1090,23 @@ public class RPGSceneManager : MonoBehaviour {
 							GUI.DrawTexture(medalPos,noMedalTexture, ScaleMode.StretchToFill, true);
 							break;
 					
-						case 1:
+						case (int)ScoreKeeper.Grade.E:
 							GUI.DrawTexture(medalPos,eMedalTexture, ScaleMode.StretchToFill, true);
 							break;
 					
-						case 2:
+						case (int)ScoreKeeper.Grade.D:
 							GUI.DrawTexture(medalPos,dMedalTexture, ScaleMode.StretchToFill, true);
 							break;
 					
-						case 3:
+						case (int)ScoreKeeper.Grade.C:
 							GUI.DrawTexture(medalPos,cMedalTexture, ScaleMode.StretchToFill, true);
 							break;
 					
-						case 4:
+						case (int)ScoreKeeper.Grade.B:
 							GUI.DrawTexture(medalPos,bMedalTexture, ScaleMode.StretchToFill, true);
 							break;
 						
-						case 5:
+						case (int)ScoreKeeper.Grade.A:
 							GUI.DrawTexture(medalPos,aMedalTexture, ScaleMode.StretchToFill, true);
 							break;
 					
@@ -1208,23 +1206,23 @@ public class RPGSceneManager : MonoBehaviour {
 										GUI.DrawTexture(medalPos,noMedalTexture, ScaleMode.StretchToFill, true);
 										break;
 								
-									case 1:
+									case (int)ScoreKeeper.Grade.E:
 										GUI.DrawTexture(medalPos,eMedalTexture, ScaleMode.StretchToFill, true);
 										break;
 								
-									case 2:
+									case (int)ScoreKeeper.Grade.D:
 										GUI.DrawTexture(medalPos,dMedalTexture, ScaleMode.StretchToFill, true);
 										break;
 								
-									case 3:
+									case (int)ScoreKeeper.Grade.C:
 										GUI.DrawTexture(medalPos,cMedalTexture, ScaleMode.StretchToFill, true);
 										break;
 								
-									case 4:
+									case (int)ScoreKeeper.Grade.B:
 										GUI.DrawTexture(medalPos,bMedalTexture, ScaleMode.StretchToFill, true);
 										break;
 									
-									case 5:
+									case (int)ScoreKeeper.Grade.A:
 										GUI.DrawTexture(medalPos,aMedalTexture, ScaleMode.StretchToFill, true);
 										break;
 								

@@ -166,15 +166,15 @@ public class WorldMapSceneBehaviour : MonoBehaviour {
 		{
 			case 0: 
 				return noMedalTexture;
-			case 1:
+			case (int)ScoreKeeper.Grade.E:
 				return eMedalTexture;
-			case 2:
+			case (int)ScoreKeeper.Grade.D:
 				return dMedalTexture;
-			case 3:
+			case (int)ScoreKeeper.Grade.C:
 				return cMedalTexture;
-			case 4:
+			case (int)ScoreKeeper.Grade.B:
 				return bMedalTexture;
-			case 5:
+			case (int)ScoreKeeper.Grade.A:
 				return aMedalTexture;
 			default:
 				return noMedalTexture;
@@ -225,7 +225,7 @@ public class WorldMapSceneBehaviour : MonoBehaviour {
 		for(cc=0;cc<5;cc++)
 		{
 
-			GUI.DrawTexture(medalRects[cc], getMedalTextureForLevel(3, cc), ScaleMode.StretchToFill, true);
+			GUI.DrawTexture(medalRects[cc], getMedalTextureForLevel(ScoreKeeper.THEME_FOREST, cc), ScaleMode.StretchToFill, true);
 		}
 		
 		
@@ -238,7 +238,7 @@ public class WorldMapSceneBehaviour : MonoBehaviour {
 			{
 				startedFadeOut = true;
 				clickSoundPlayer.audio.Play();
-				ScoreKeeper.levelTheme = 3;
+				ScoreKeeper.levelTheme = ScoreKeeper.THEME_FOREST;
 				LoadingTransitionManager.LoadLevel("rpg scene");
 			}
 		}
@@ -261,7 +261,7 @@ public class WorldMapSceneBehaviour : MonoBehaviour {
 					);
 					
 				medalRects[cc].x -= (medalSideLength - actualMedalSideLength) /2;
-				GUI.DrawTexture(medalRects[cc], getMedalTextureForLevel(1, cc), ScaleMode.StretchToFill, true);
+				GUI.DrawTexture(medalRects[cc], getMedalTextureForLevel(ScoreKeeper.THEME_CITY, cc), ScaleMode.StretchToFill, true);
 			}
 			
 			
@@ -278,7 +278,7 @@ public class WorldMapSceneBehaviour : MonoBehaviour {
 				{
 					startedFadeOut = true;
 					clickSoundPlayer.audio.Play();
-					ScoreKeeper.levelTheme = 1;
+					ScoreKeeper.levelTheme = ScoreKeeper.THEME_CITY;
 					LoadingTransitionManager.LoadLevel("rpg scene");
 				}			}
 			
@@ -308,7 +308,7 @@ public class WorldMapSceneBehaviour : MonoBehaviour {
 					);
 					
 				medalRects[cc].x -= (medalSideLength - actualMedalSideLength) /2;
-				GUI.DrawTexture(medalRects[cc], getMedalTextureForLevel(2, cc), ScaleMode.StretchToFill, true);
+				GUI.DrawTexture(medalRects[cc], getMedalTextureForLevel(ScoreKeeper.THEME_OCEAN, cc), ScaleMode.StretchToFill, true);
 			}
 			
 			if(GUI.Button(	ScreenFitter.getInstance().worldMapBasicTabRects[3], "", GlobalStyles.getInstance().invisibleButtonStyle) ||
@@ -319,7 +319,7 @@ public class WorldMapSceneBehaviour : MonoBehaviour {
 				{
 					startedFadeOut = true;
 					clickSoundPlayer.audio.Play();
-					ScoreKeeper.levelTheme = 2;
+					ScoreKeeper.levelTheme = ScoreKeeper.THEME_OCEAN;
 					LoadingTransitionManager.LoadLevel("rpg scene");
 				}
 			}
