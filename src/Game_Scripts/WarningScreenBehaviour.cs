@@ -59,8 +59,7 @@ public class WarningScreenBehaviour : MonoBehaviour
 		GlobalStyles.getInstance().init();
 		
 		Texture2D backTex = new Texture2D(1,1);
-        Color col = new Color(0,0,0,0.5f);
-        backTex.SetPixel(0,0,col);
+        backTex.SetPixel(0,0,new Color(0,0,0,0.5f));
         backTex.Apply();
         
         guiStyle = new GUIStyle();

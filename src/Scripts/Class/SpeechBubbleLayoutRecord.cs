@@ -215,7 +215,7 @@ public class SpeechBubbleLayoutRecord {
 			
 			//First work out the current string width
 			GUIContent tempContent = new GUIContent(_lines[currentLine]);
-			float newRoughWidth = GlobalStyles.getInstance().speechBubbleStyles[GlobalStyles.SPEECH_BUBBLE].CalcSize(tempContent).x;
+			float currentLineWidth = GlobalStyles.getInstance().speechBubbleStyles[GlobalStyles.SPEECH_BUBBLE].CalcSize(tempContent).x;
 			//And the new string width, which is going to be that + the current word
 			if (_lines[currentLine].Length == 0) {
 				tempContent = new GUIContent(_lines[currentLine]+words[i]);

@@ -3,7 +3,7 @@ using System;
 
 public class TitleScreenBehaviour : MonoBehaviour
 {
-	private Texture2D texture2D;
+	private Texture2D titleTexture;
     private Texture2D bgTexture;
     private GUIStyle guiStyle;
     private GUIStyle bigStyle;
@@ -26,9 +26,9 @@ public class TitleScreenBehaviour : MonoBehaviour
 		
 		bgTexture = (Texture2D)UnityEngine.GameObject.Instantiate(Resources.Load("title-screen-backer"));
         if (PlatformSettings.FOR_OUYA) {
-        	texture2D = (Texture2D)UnityEngine.GameObject.Instantiate(Resources.Load("title-screen2"));
+        	titleTexture = (Texture2D)UnityEngine.GameObject.Instantiate(Resources.Load("title-screen2"));
         } else {
-        	texture2D = (Texture2D)UnityEngine.GameObject.Instantiate(Resources.Load("TitleScreen_Mac"));
+        	titleTexture = (Texture2D)UnityEngine.GameObject.Instantiate(Resources.Load("TitleScreen_Mac"));
         }
 		
         buttonClickPlayer = (GameObject)Instantiate(Resources.Load("ButtonClickPlayer"));
@@ -55,7 +55,7 @@ public class TitleScreenBehaviour : MonoBehaviour
     {
     	float offset = 0;
         GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), bgTexture,ScaleMode.StretchToFill,true,0);
-        GUI.DrawTexture(new Rect(0, 0 - offset, Screen.width, Screen.height), texture2D,ScaleMode.ScaleToFit,true,0);
+        GUI.DrawTexture(new Rect(0, 0 - offset, Screen.width, Screen.height), titleTexture,ScaleMode.ScaleToFit,true,0);
 		
 		if(OuyaInputDebugger.on)
         {

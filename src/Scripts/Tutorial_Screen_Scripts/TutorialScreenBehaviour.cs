@@ -3,7 +3,7 @@ using System;
 
 public class TutorialScreenBehaviour : MonoBehaviour
 {
-	private Texture2D texture2D;
+	private Texture2D howToPlayTexture;
     private GUIStyle guiStyle;
     private Font font;
 	
@@ -17,12 +17,11 @@ public class TutorialScreenBehaviour : MonoBehaviour
 	
     private void Start()
     {
-    	texture2D = (Texture2D)UnityEngine.GameObject.Instantiate(Resources.Load("how-to-play-title"));
+    	howToPlayTexture = (Texture2D)UnityEngine.GameObject.Instantiate(Resources.Load("how-to-play-title"));
         font = (Font)UnityEngine.GameObject.Instantiate(Resources.Load("ethnocentric rg"));
 		
         Texture2D backTex = new Texture2D(1,1);
-        Color col = new Color(0,0,0,0.5f);
-        backTex.SetPixel(0,0,col);
+        backTex.SetPixel(0,0,new Color(0,0,0,0.5f));
         backTex.Apply();
         
         //Setup Scene Fade Manager
@@ -57,7 +56,7 @@ public class TutorialScreenBehaviour : MonoBehaviour
     private void OnGUI()
     {
     	float offset = 0;
-        GUI.DrawTexture(new Rect(0, Screen.height*0.2f - offset, Screen.width, Screen.height), texture2D,ScaleMode.ScaleToFit,true,0);
+        GUI.DrawTexture(new Rect(0, Screen.height*0.2f - offset, Screen.width, Screen.height), howToPlayTexture,ScaleMode.ScaleToFit,true,0);
         
 		if (PlatformSettings.TARGET == PlatformSettings.WEB) {
 			GUI.Label(new Rect(0, Screen.height*0.25f , Screen.width, Screen.height), "USE THE ARROW KEYS TO MOVE\nTHE SHIP AND LEFT CTRL OR\nSPACE TO FIRE.\n\nSEE HOW LONG YOU CAN SURVIVE!\n\nCLICK HERE TO START", GlobalStyles.getInstance().normalStyles[GlobalStyles.MEDIUM]);
