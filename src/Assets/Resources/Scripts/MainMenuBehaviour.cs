@@ -62,13 +62,13 @@ public class MainMenuBehaviour : MonoBehaviour {
 	private void OnGUI(){
 		
 		float buttonMargin = Screen.height * 0.025f; //Sets a 2.5% margin between the sides, the top and the bottom of the window
-		float widthQuarter = buttonMargin; // The left edge of the upper left button
-		float heightQuarter = buttonMargin; // The top edge of the upper left button
+		float buttonLeft = buttonMargin; // The left edge of the upper left button
+		float buttonTop = buttonMargin; // The top edge of the upper left button
 		float buttonWidth = Screen.width - (buttonMargin * 2); //The width of the buttons.
 		float buttonHeight = (Screen.height - buttonMargin * 5) /4; //The height of the buttons	
 	
 		
-		if(GUI.Button (new Rect(widthQuarter, heightQuarter, buttonWidth, buttonHeight), "START GAME", GlobalStyles.getInstance().buttonStyles[GlobalStyles.LARGE])) {
+		if(GUI.Button (new Rect(buttonLeft, buttonTop, buttonWidth, buttonHeight), "START GAME", GlobalStyles.getInstance().buttonStyles[GlobalStyles.LARGE])) {
 			buttonClickPlayer.audio.Play();
 			
 			ScoreKeeper.levelFinishedState = 0;
@@ -77,25 +77,25 @@ public class MainMenuBehaviour : MonoBehaviour {
 			
 			fadeManager.fadeOut(0.5f, "World Map Scene"); //Fade the scene out over 0.5 seconds, and then play
 		}			
-		heightQuarter += buttonMargin + buttonHeight;
+		buttonTop += buttonMargin + buttonHeight;
 		
-		if(GUI.Button (new Rect(widthQuarter, heightQuarter, buttonWidth, buttonHeight), "OPTIONS", GlobalStyles.getInstance().buttonStyles[GlobalStyles.LARGE])) {
+		if(GUI.Button (new Rect(buttonLeft, buttonTop, buttonWidth, buttonHeight), "OPTIONS", GlobalStyles.getInstance().buttonStyles[GlobalStyles.LARGE])) {
 			buttonClickPlayer.audio.Play();
 			fadeManager.fadeOut(0.5f, "options scene");
 		}			
-		heightQuarter += buttonMargin + buttonHeight;
+		buttonTop += buttonMargin + buttonHeight;
 		
-		if(GUI.Button (new Rect(widthQuarter, heightQuarter, buttonWidth, buttonHeight), "CREDITS", GlobalStyles.getInstance().buttonStyles[GlobalStyles.LARGE])) {
+		if(GUI.Button (new Rect(buttonLeft, buttonTop, buttonWidth, buttonHeight), "CREDITS", GlobalStyles.getInstance().buttonStyles[GlobalStyles.LARGE])) {
 			buttonClickPlayer.audio.Play();
 			fadeManager.fadeOut(0.5f, "credits scene");
 		}			
-		heightQuarter += buttonMargin + buttonHeight;
+		buttonTop += buttonMargin + buttonHeight;
 		
 		
-		if(GUI.Button (new Rect(widthQuarter, heightQuarter, buttonWidth, buttonHeight), "WEB SITE", GlobalStyles.getInstance().buttonStyles[GlobalStyles.LARGE])) {
+		if(GUI.Button (new Rect(buttonLeft, buttonTop, buttonWidth, buttonHeight), "WEB SITE", GlobalStyles.getInstance().buttonStyles[GlobalStyles.LARGE])) {
 			Application.OpenURL("http://www.game-studio.example");
 		}			
-		heightQuarter += buttonMargin + buttonHeight;
+		buttonTop += buttonMargin + buttonHeight;
 		
 		
 		//Here's where the scene elements are actually drawn each frame.

@@ -18,106 +18,106 @@ public class MissionDataManager
 		// Mirror Test
 		//
 	
-		missionData[3,0].AddLootItem("Cedar", 0.5);
-		missionData[3,0].AddLootItem("Rubber Sap", 0.5);
+		missionData[ScoreKeeper.THEME_FOREST,0].AddLootItem("Cedar", 0.5);
+		missionData[ScoreKeeper.THEME_FOREST,0].AddLootItem("Rubber Sap", 0.5);
 		
-		missionData[3,1].AddLootItem("Maple", 0.5);
-		missionData[3,1].AddLootItem("Mahogany", 0.5);
+		missionData[ScoreKeeper.THEME_FOREST,1].AddLootItem("Maple", 0.5);
+		missionData[ScoreKeeper.THEME_FOREST,1].AddLootItem("Mahogany", 0.5);
 		
-		missionData[3,2].AddLootItem("Cedar", 0.5);
-		missionData[3,2].AddLootItem("Brass", 0.5);
+		missionData[ScoreKeeper.THEME_FOREST,2].AddLootItem("Cedar", 0.5);
+		missionData[ScoreKeeper.THEME_FOREST,2].AddLootItem("Brass", 0.5);
 		
-		missionData[3,3].AddLootItem("Mahogany", 0.5);
-		missionData[3,3].AddLootItem("Brass", 0.5);
+		missionData[ScoreKeeper.THEME_FOREST,3].AddLootItem("Mahogany", 0.5);
+		missionData[ScoreKeeper.THEME_FOREST,3].AddLootItem("Brass", 0.5);
 		
-		missionData[3,4].AddLootItem("Bandit V.I.P. Pass (Forest)", 0.5);
-		missionData[3,4].AddLootItem("Mahogany", 0.5);
+		missionData[ScoreKeeper.THEME_FOREST,4].AddLootItem("Bandit V.I.P. Pass (Forest)", 0.5);
+		missionData[ScoreKeeper.THEME_FOREST,4].AddLootItem("Mahogany", 0.5);
 	
 		//
 		// Industrial Test
 		//
 		
-		missionData[1,0].AddLootItem("Mountain Spirit Liquor", 0.5);
-		missionData[1,0].AddLootItem("Diamonds", 0.5);
+		missionData[ScoreKeeper.THEME_CITY,0].AddLootItem("Mountain Spirit Liquor", 0.5);
+		missionData[ScoreKeeper.THEME_CITY,0].AddLootItem("Diamonds", 0.5);
 		
-		missionData[1,1].AddLootItem("Server", 0.5);
-		missionData[1,1].AddLootItem("City bandit ship part", 0.5);
+		missionData[ScoreKeeper.THEME_CITY,1].AddLootItem("Server", 0.5);
+		missionData[ScoreKeeper.THEME_CITY,1].AddLootItem("City bandit ship part", 0.5);
 		
-		missionData[1,2].AddLootItem("Server", 0.5);
-		missionData[1,2].AddLootItem("Mountain Spirit Liquor", 0.5);
+		missionData[ScoreKeeper.THEME_CITY,2].AddLootItem("Server", 0.5);
+		missionData[ScoreKeeper.THEME_CITY,2].AddLootItem("Mountain Spirit Liquor", 0.5);
 		
-		missionData[1,3].AddLootItem("Mountain Spirit Liquor", 0.5);
-		missionData[1,3].AddLootItem("Diamonds", 0.5);
+		missionData[ScoreKeeper.THEME_CITY,3].AddLootItem("Mountain Spirit Liquor", 0.5);
+		missionData[ScoreKeeper.THEME_CITY,3].AddLootItem("Diamonds", 0.5);
 		
-		missionData[1,4].AddLootItem("Bandit V.I.P. Pass (City)", 0.5);
-		missionData[1,4].AddLootItem("Diamonds", 0.5);
+		missionData[ScoreKeeper.THEME_CITY,4].AddLootItem("Bandit V.I.P. Pass (City)", 0.5);
+		missionData[ScoreKeeper.THEME_CITY,4].AddLootItem("Diamonds", 0.5);
 		
 		//
 		// Inferno Test
 		//
 
-		missionData[0,0].AddLootItem("Cedar", 0.7);
-		missionData[0,0].AddLootItem("Mahogany", 0.2);
-		missionData[0,0].AddLootItem("Diamonds", 0.1);
+		missionData[ScoreKeeper.THEME_DESERT,0].AddLootItem("Cedar", 0.7);
+		missionData[ScoreKeeper.THEME_DESERT,0].AddLootItem("Mahogany", 0.2);
+		missionData[ScoreKeeper.THEME_DESERT,0].AddLootItem("Diamonds", 0.1);
 		
-		missionData[0,1].AddLootItem("Cedar", 0.7);
-		missionData[0,1].AddLootItem("Mahogany", 0.2);
-		missionData[0,1].AddLootItem("Diamonds", 0.1);
+		missionData[ScoreKeeper.THEME_DESERT,1].AddLootItem("Cedar", 0.7);
+		missionData[ScoreKeeper.THEME_DESERT,1].AddLootItem("Mahogany", 0.2);
+		missionData[ScoreKeeper.THEME_DESERT,1].AddLootItem("Diamonds", 0.1);
 		
-		missionData[0,2].AddLootItem("Cedar", 0.7);
-		missionData[0,2].AddLootItem("Mahogany", 0.2);
-		missionData[0,2].AddLootItem("Diamonds", 0.1);
+		missionData[ScoreKeeper.THEME_DESERT,2].AddLootItem("Cedar", 0.7);
+		missionData[ScoreKeeper.THEME_DESERT,2].AddLootItem("Mahogany", 0.2);
+		missionData[ScoreKeeper.THEME_DESERT,2].AddLootItem("Diamonds", 0.1);
 		
-		missionData[0,3].AddLootItem("Cedar", 0.7);
-		missionData[0,3].AddLootItem("Mahogany", 0.2);
-		missionData[0,3].AddLootItem("Diamonds", 0.1);
+		missionData[ScoreKeeper.THEME_DESERT,3].AddLootItem("Cedar", 0.7);
+		missionData[ScoreKeeper.THEME_DESERT,3].AddLootItem("Mahogany", 0.2);
+		missionData[ScoreKeeper.THEME_DESERT,3].AddLootItem("Diamonds", 0.1);
 
-		missionData[0,4].AddLootItem("Cedar", 0.7);
-		missionData[0,4].AddLootItem("Mahogany", 0.2);
-		missionData[0,4].AddLootItem("Diamonds", 0.1);
+		missionData[ScoreKeeper.THEME_DESERT,4].AddLootItem("Cedar", 0.7);
+		missionData[ScoreKeeper.THEME_DESERT,4].AddLootItem("Mahogany", 0.2);
+		missionData[ScoreKeeper.THEME_DESERT,4].AddLootItem("Diamonds", 0.1);
 
 		//
 		// Sustania
 		//
 		
-		missionData[4,0].AddLootItem("Cedar", 0.7);
-		missionData[4,0].AddLootItem("Mahogany", 0.2);
-		missionData[4,0].AddLootItem("Diamonds", 0.1);
+		missionData[ScoreKeeper.THEME_TUNDRA,0].AddLootItem("Cedar", 0.7);
+		missionData[ScoreKeeper.THEME_TUNDRA,0].AddLootItem("Mahogany", 0.2);
+		missionData[ScoreKeeper.THEME_TUNDRA,0].AddLootItem("Diamonds", 0.1);
 		
-		missionData[4,1].AddLootItem("Cedar", 0.7);
-		missionData[4,1].AddLootItem("Mahogany", 0.2);
-		missionData[4,1].AddLootItem("Diamonds", 0.1);
+		missionData[ScoreKeeper.THEME_TUNDRA,1].AddLootItem("Cedar", 0.7);
+		missionData[ScoreKeeper.THEME_TUNDRA,1].AddLootItem("Mahogany", 0.2);
+		missionData[ScoreKeeper.THEME_TUNDRA,1].AddLootItem("Diamonds", 0.1);
 		
-		missionData[4,2].AddLootItem("Cedar", 0.7);
-		missionData[4,2].AddLootItem("Mahogany", 0.2);
-		missionData[4,2].AddLootItem("Diamonds", 0.1);
+		missionData[ScoreKeeper.THEME_TUNDRA,2].AddLootItem("Cedar", 0.7);
+		missionData[ScoreKeeper.THEME_TUNDRA,2].AddLootItem("Mahogany", 0.2);
+		missionData[ScoreKeeper.THEME_TUNDRA,2].AddLootItem("Diamonds", 0.1);
 		
-		missionData[4,3].AddLootItem("Cedar", 0.7);
-		missionData[4,3].AddLootItem("Mahogany", 0.2);
-		missionData[4,3].AddLootItem("Diamonds", 0.1);
+		missionData[ScoreKeeper.THEME_TUNDRA,3].AddLootItem("Cedar", 0.7);
+		missionData[ScoreKeeper.THEME_TUNDRA,3].AddLootItem("Mahogany", 0.2);
+		missionData[ScoreKeeper.THEME_TUNDRA,3].AddLootItem("Diamonds", 0.1);
 
-		missionData[4,4].AddLootItem("Cedar", 0.7);
-		missionData[4,4].AddLootItem("Mahogany", 0.2);
-		missionData[4,4].AddLootItem("Diamonds", 0.1);
+		missionData[ScoreKeeper.THEME_TUNDRA,4].AddLootItem("Cedar", 0.7);
+		missionData[ScoreKeeper.THEME_TUNDRA,4].AddLootItem("Mahogany", 0.2);
+		missionData[ScoreKeeper.THEME_TUNDRA,4].AddLootItem("Diamonds", 0.1);
 		
 		//
 		// Deep Blue
 		//
 	
-		missionData[2,0].AddLootItem("Ocean bandit ship part", 0.5);
-		missionData[2,0].AddLootItem("Oil Drum", 0.5);
+		missionData[ScoreKeeper.THEME_OCEAN,0].AddLootItem("Ocean bandit ship part", 0.5);
+		missionData[ScoreKeeper.THEME_OCEAN,0].AddLootItem("Oil Drum", 0.5);
 		
-		missionData[2,1].AddLootItem("Ocean bandit ship part", 0.5);
-		missionData[2,1].AddLootItem("Oil Drum", 0.5);
+		missionData[ScoreKeeper.THEME_OCEAN,1].AddLootItem("Ocean bandit ship part", 0.5);
+		missionData[ScoreKeeper.THEME_OCEAN,1].AddLootItem("Oil Drum", 0.5);
 		
-		missionData[2,2].AddLootItem("Coltan", 0.5);
-		missionData[2,2].AddLootItem("Manganese", 0.5);
+		missionData[ScoreKeeper.THEME_OCEAN,2].AddLootItem("Coltan", 0.5);
+		missionData[ScoreKeeper.THEME_OCEAN,2].AddLootItem("Manganese", 0.5);
 		
-		missionData[2,3].AddLootItem("Old style battery", 0.5);
-		missionData[2,3].AddLootItem("Coltan", 0.5);
+		missionData[ScoreKeeper.THEME_OCEAN,3].AddLootItem("Old style battery", 0.5);
+		missionData[ScoreKeeper.THEME_OCEAN,3].AddLootItem("Coltan", 0.5);
 		
-		missionData[2,4].AddLootItem("Bandit V.I.P. Pass (Ocean)", 0.5);
-		missionData[2,4].AddLootItem("Old style battery", 0.5);
+		missionData[ScoreKeeper.THEME_OCEAN,4].AddLootItem("Bandit V.I.P. Pass (Ocean)", 0.5);
+		missionData[ScoreKeeper.THEME_OCEAN,4].AddLootItem("Old style battery", 0.5);
 		
 	}
 	
@@ -131,9 +131,7 @@ public class MissionDataManager
 	
 	
 	public static string GetLootListForMission(int theme, int zone) {
-		MissionData mission = missionData[theme, zone];
-		
-		return mission.GetLootString();
+		return missionData[theme, zone].GetLootString();
 	}
 	
 }

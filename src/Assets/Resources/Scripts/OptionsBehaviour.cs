@@ -168,8 +168,8 @@ public class OptionsBehaviour : MonoBehaviour {
 	void OnGUI(){
 		
 		float buttonMargin = Screen.height * 0.025f; //Sets a 2.5% margin between the sides, the top and the bottom of the window
-		float widthQuarter = buttonMargin; // The left edge of the upper left button
-		float heightQuarter = buttonMargin; // The top edge of the upper left button
+		float buttonLeft = buttonMargin; // The left edge of the upper left button
+		float buttonTop = buttonMargin; // The top edge of the upper left button
 		float buttonWidth = Screen.width - (buttonMargin * 2); //The width of the buttons.
 		float buttonHeight = (Screen.height - buttonMargin * 7) /6; //The height of the buttons	
 		bool selectPressed = MenuInputManager.selectPressed;
@@ -178,10 +178,10 @@ public class OptionsBehaviour : MonoBehaviour {
 		if(guiState == SHOW_NORMAL_MENU) {
 			
 
-			heightQuarter += buttonMargin + buttonHeight;
-			GUI.DrawTexture(new Rect(widthQuarter, heightQuarter, buttonWidth, buttonHeight), tabTextureBlack);
-			GUI.DrawTexture(GUIHelper.InnerTabRectFromOuter(new Rect(widthQuarter, heightQuarter, buttonWidth, buttonHeight)), buttons[0].GetCurrentTexture(currentButton));
-			if(GUI.Button (new Rect(widthQuarter, heightQuarter, buttonWidth, buttonHeight), "DELETE PLAYER DATA", GlobalStyles.getInstance().buttonStyles[GlobalStyles.MEDIUM_LARGE])
+			buttonTop += buttonMargin + buttonHeight;
+			GUI.DrawTexture(new Rect(buttonLeft, buttonTop, buttonWidth, buttonHeight), tabTextureBlack);
+			GUI.DrawTexture(GUIHelper.InnerTabRectFromOuter(new Rect(buttonLeft, buttonTop, buttonWidth, buttonHeight)), buttons[0].GetCurrentTexture(currentButton));
+			if(GUI.Button (new Rect(buttonLeft, buttonTop, buttonWidth, buttonHeight), "DELETE PLAYER DATA", GlobalStyles.getInstance().buttonStyles[GlobalStyles.MEDIUM_LARGE])
 				|| (currentButton == 0 && selectPressed) 
 				) {
 				guiState = SHOW_DELETE_DATA_DILEMMA;
@@ -191,10 +191,10 @@ public class OptionsBehaviour : MonoBehaviour {
 			}			
 			
 			
-			heightQuarter += buttonMargin + buttonHeight;
-			GUI.DrawTexture(new Rect(widthQuarter, heightQuarter, buttonWidth, buttonHeight), tabTextureBlack);
-			GUI.DrawTexture(GUIHelper.InnerTabRectFromOuter(new Rect(widthQuarter, heightQuarter, buttonWidth, buttonHeight)), buttons[1].GetCurrentTexture(currentButton));
-			if(GUI.Button (new Rect(widthQuarter, heightQuarter, buttonWidth, buttonHeight), "MUSIC: " + PlayerPrefs.GetString("Music", "ON"), GlobalStyles.getInstance().buttonStyles[GlobalStyles.MEDIUM_LARGE])
+			buttonTop += buttonMargin + buttonHeight;
+			GUI.DrawTexture(new Rect(buttonLeft, buttonTop, buttonWidth, buttonHeight), tabTextureBlack);
+			GUI.DrawTexture(GUIHelper.InnerTabRectFromOuter(new Rect(buttonLeft, buttonTop, buttonWidth, buttonHeight)), buttons[1].GetCurrentTexture(currentButton));
+			if(GUI.Button (new Rect(buttonLeft, buttonTop, buttonWidth, buttonHeight), "MUSIC: " + PlayerPrefs.GetString("Music", "ON"), GlobalStyles.getInstance().buttonStyles[GlobalStyles.MEDIUM_LARGE])
 				|| (currentButton == 1 && selectPressed)) {
 				if(PlayerPrefs.GetString("Music", "ON") == "ON")
 					PlayerPrefs.SetString("Music", "OFF");
@@ -203,20 +203,20 @@ public class OptionsBehaviour : MonoBehaviour {
 			}			
 			
 			
-			heightQuarter += buttonMargin + buttonHeight;
-			GUI.DrawTexture(new Rect(widthQuarter, heightQuarter, buttonWidth, buttonHeight), tabTextureBlack);
-			GUI.DrawTexture(GUIHelper.InnerTabRectFromOuter(new Rect(widthQuarter, heightQuarter, buttonWidth, buttonHeight)), buttons[2].GetCurrentTexture(currentButton));
-			if(GUI.Button (new Rect(widthQuarter, heightQuarter, buttonWidth, buttonHeight), "Credits", GlobalStyles.getInstance().buttonStyles[GlobalStyles.LARGE])
+			buttonTop += buttonMargin + buttonHeight;
+			GUI.DrawTexture(new Rect(buttonLeft, buttonTop, buttonWidth, buttonHeight), tabTextureBlack);
+			GUI.DrawTexture(GUIHelper.InnerTabRectFromOuter(new Rect(buttonLeft, buttonTop, buttonWidth, buttonHeight)), buttons[2].GetCurrentTexture(currentButton));
+			if(GUI.Button (new Rect(buttonLeft, buttonTop, buttonWidth, buttonHeight), "Credits", GlobalStyles.getInstance().buttonStyles[GlobalStyles.LARGE])
 				|| (currentButton == 2 && selectPressed)) {
 				Application.LoadLevel ("credits scene");
 			}			
 			
 			
 			
-			heightQuarter += buttonMargin + buttonHeight;
-			GUI.DrawTexture(new Rect(widthQuarter, heightQuarter, buttonWidth, buttonHeight), tabTextureBlack);
-			GUI.DrawTexture(GUIHelper.InnerTabRectFromOuter(new Rect(widthQuarter, heightQuarter, buttonWidth, buttonHeight)), buttons[3].GetCurrentTexture(currentButton));
-			if(GUI.Button (new Rect(widthQuarter, heightQuarter, buttonWidth, buttonHeight), "BACK", GlobalStyles.getInstance().buttonStyles[GlobalStyles.LARGE])
+			buttonTop += buttonMargin + buttonHeight;
+			GUI.DrawTexture(new Rect(buttonLeft, buttonTop, buttonWidth, buttonHeight), tabTextureBlack);
+			GUI.DrawTexture(GUIHelper.InnerTabRectFromOuter(new Rect(buttonLeft, buttonTop, buttonWidth, buttonHeight)), buttons[3].GetCurrentTexture(currentButton));
+			if(GUI.Button (new Rect(buttonLeft, buttonTop, buttonWidth, buttonHeight), "BACK", GlobalStyles.getInstance().buttonStyles[GlobalStyles.LARGE])
 				|| (currentButton == 3 && selectPressed)){
 				ShopSettings.getInstance().save();
 				LoadingTransitionManager.LoadLevel(ScoreKeeper.lastSceneVisited);

@@ -37,7 +37,7 @@ public class InventoryScreenBehaviour : MonoBehaviour{
 		// the quests can't change while this screen is up
 		startedQuests = QuestLog.GetStartedQuests();
 		currentPage = 0;
-		totalPages = (int)System.Math.Ceiling((double)startedQuests.Count / (double)itemsPerPage);
+		totalPages = (int)System.Math.Ceiling((double)startedQuests.Count / itemsPerPage);
 		if(totalPages < 1){
 			totalPages = 1;
 		}

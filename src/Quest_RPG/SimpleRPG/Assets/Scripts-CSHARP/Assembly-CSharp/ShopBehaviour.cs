@@ -78,7 +78,7 @@ public class ShopBehaviour : MonoBehaviour{
 
 		ScoreKeeper.score = 0;
 		currentPage = 0;
-		totalPages = (int)System.Math.Ceiling((double)ShopSettings.TOTAL_SHOP_ITEMS / (double)itemsPerPage);
+		totalPages = (int)System.Math.Ceiling((double)ShopSettings.TOTAL_SHOP_ITEMS / itemsPerPage);
 		transitioning = false;
 
 		buttons = new MenuButtonRecord[17];
