@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 6's jobs (options, delete player data, main menu, tutorial, progress kept on a restart)
+// Options, delete player data, the main menu, the tutorial and progress kept on a restart,
 // and the rules under them: what a wipe resets, the music setting read by the mission, the return scene.
 public class OptionsTests
 {

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The RPG hub town (issue 3): area menu, talking, quests, odd jobs and the mission menu.
+// The RPG hub town: area menu, talking, quests, odd jobs and the mission menu.
 public class RPGTownTests
 {
 	Host host = new Host();

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 2's jobs (warning, title, world map, keyboard) and the shared rules under them:
+// The warning, title and world map screens and the keyboard, and the shared rules under them:
 // ScoreKeeper's grades, the loading doors, the speech bubble layout.
 public class SharedUITests
 {
