@@ -12,7 +12,7 @@ public class Main : MonoBehaviour
 	private const int MAX_RISING_READOUTS=100;
 	private const int MAX_EXPLOSION_CHANNELS=4;
 	
-	private GameObject go;
+	private GameObject playerShipGFX;
 	private EnemyShip[] enemyShips;
 	private GameObject[,] enemyShipGFX;
 	private int[] enemyShipGFXCounts;
@@ -118,8 +118,8 @@ public class Main : MonoBehaviour
 	private float interLevelMessage1Time=40000000;
 	private float interLevelMessage2Time=80000000;
 	
-	private float bDExpTimer;
-	private float bDExpTriggerTime=2500000;
+	private float bossDeathExplosionTimer;
+	private float bossDeathExplosionTriggerTime=2500000;
 	
 	private EnemyShip lastShipHit;
 	public int masterDifficulty;
@@ -347,11 +347,11 @@ public class Main : MonoBehaviour
 		
 		if(USE_SIMPLE_SHIPS)
 		{
-			go=Instantiate(Resources.Load("SimpleShip")) as GameObject;
+			playerShipGFX=Instantiate(Resources.Load("SimpleShip")) as GameObject;
 		}
 		else
 		{
-			go=Instantiate(Resources.Load("Enemy Glob Mobile")) as GameObject;
+			playerShipGFX=Instantiate(Resources.Load("Enemy Glob Mobile")) as GameObject;
 		}
 		ScoreKeeper.score=0;
 		ScoreKeeper.hiScore=ScoreKeeper.missionHighScores[ScoreKeeper.levelTheme,ScoreKeeper.difficultyLevel];
@@ -414,7 +414,7 @@ public class Main : MonoBehaviour
 		explosionManager=new ExplosionManager();
 		playerShip=new PlayerShip();
 		playerShip.init();
-		playerShip.gameObject=go;
+		playerShip.gameObject=playerShipGFX;
 		playerShip.resetElementRecords();
 		
 		switch(ScoreKeeper.levelTheme)
@@ -1625,11 +1625,11 @@ public class Main : MonoBehaviour
 				enemyShips[i].init();
 				enemyShips[i].x=0;
 				enemyShips[i].y=0;
-				EnemyShip ls=enemyShips[i];
-				ls.setGameObject(allocateEnemyShipGFX(type));
-				ls.resetColor();
-				ls.type=type;
-				return ls;
+				EnemyShip ship=enemyShips[i];
+				ship.setGameObject(allocateEnemyShipGFX(type));
+				ship.resetColor();
+				ship.type=type;
+				return ship;
 			}
 		}
 		if(totalEnemyShips<(MAX_ENEMY_SHIPS-1))
@@ -1638,12 +1638,12 @@ public class Main : MonoBehaviour
 			enemyShips[totalEnemyShips].init();
 			enemyShips[totalEnemyShips].x=0;
 			enemyShips[totalEnemyShips].y=0;
-			EnemyShip ls=enemyShips[totalEnemyShips];
-			ls.setGameObject(allocateEnemyShipGFX(type));
-			ls.resetColor();
+			EnemyShip ship=enemyShips[totalEnemyShips];
+			ship.setGameObject(allocateEnemyShipGFX(type));
+			ship.resetColor();
 			totalEnemyShips++;
-			ls.type=type;
-			return ls;
+			ship.type=type;
+			return ship;
 		}
 		
 		return null;
@@ -1863,7 +1863,7 @@ public class Main : MonoBehaviour
 					}
 				}
 			}
-			go.transform.position=new Vector3(playerShip.getUnityX(),playerShip.getUnityY(),0);
+			playerShipGFX.transform.position=new Vector3(playerShip.getUnityX(),playerShip.getUnityY(),0);
 			
 			playerShip.updateHashes();
 			
@@ -1972,7 +1972,7 @@ public class Main : MonoBehaviour
 					noUse=MenuInputManager.selectPressed;
 					gameOverTimer=GAME_OVER_TIME;
 					ScoreKeeper.levelFinishedState=2;
-					go.SetActiveRecursively(false);
+					playerShipGFX.SetActiveRecursively(false);
 					//create exposions around dead/spent bullets and ships
 					explosionManager.createExplosion(playerShip.getUnityX(),playerShip.getUnityY());
 				}
@@ -2223,7 +2223,7 @@ public class Main : MonoBehaviour
 						noUse=MenuInputManager.selectPressed;
 						gameOverTimer=GAME_OVER_TIME;
 						ScoreKeeper.levelFinishedState=2;
-						go.SetActiveRecursively(false);
+						playerShipGFX.SetActiveRecursively(false);
 						//create exposions around dead/spent bullets and ships
 						explosionManager.createExplosion(playerShip.getUnityX(),playerShip.getUnityY());
 					}
@@ -2271,7 +2271,7 @@ public class Main : MonoBehaviour
 					{
 						debugPrint("Starting boss death");
 						enemyShips[i].startBossDying();
-						bDExpTimer=0;
+						bossDeathExplosionTimer=0;
 						explosionManager.createExplosion(enemyShips[i].getUnityX()+(-3+((float)random.NextDouble())*6),enemyShips[i].getUnityY()+(-2+((float)random.NextDouble())*4));
 						print("Enemy dies, num bullets in list is "+enemyShips[i].totalBullets);
 						for(int j=0;j<enemyShips[i].totalBullets;j++)
@@ -2286,11 +2286,11 @@ public class Main : MonoBehaviour
 					else if(enemyShips[i].getBossStatus() && enemyShips[i].bossDying)
 					{
 						enemyShips[i].updateBossDeath(used);
-						bDExpTimer+=used;
+						bossDeathExplosionTimer+=used;
 						
-						if(bDExpTimer>bDExpTriggerTime)
+						if(bossDeathExplosionTimer>bossDeathExplosionTriggerTime)
 						{
-							bDExpTimer=0;
+							bossDeathExplosionTimer=0;
 							explosionManager.createExplosion(enemyShips[i].getUnityX()+(-3+((float)random.NextDouble())*6),enemyShips[i].getUnityY()+(-2+((float)random.NextDouble())*4));
 						}
 						
