@@ -55,7 +55,7 @@ public class Host
 			DateTime next = DateTime.Now.AddSeconds(FrameSeconds);
 			Frame();
 			TimeSpan rest = next - DateTime.Now;
-			if (rest > TimeSpan.Zero && next < end) Thread.Sleep(rest);
+			if (rest > TimeSpan.Zero) Thread.Sleep(rest);
 		} while (DateTime.Now < end);
 	}
 

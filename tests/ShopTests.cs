@@ -111,6 +111,7 @@ public class ShopTests
 		ClickRect(ScreenFitter.getInstance().inventorySaleDilemmaNextRect);
 		ClickRect(ScreenFitter.getInstance().inventorySaleDilemmaYesRect);
 		Assert.Contains("Credits: 20", Screen());
+		Assert.Equal(20, PlayerPrefs.GetInt("Player Money", -1));  // saved with the sold items
 		Assert.Contains("Cedar x 1", Screen());
 
 		Assert.True(host.Click("Old Key x 1"));

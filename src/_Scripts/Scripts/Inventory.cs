@@ -129,6 +129,8 @@ public class Inventory {
 					
 					ShopSettings.getInstance().playerMoney += items[currentSellingItem].value * currentSellingQuantity;
 					RemoveItem(items[currentSellingItem].description, currentSellingQuantity);
+					if (currentPage > 0 && currentPage >= totalPages)
+						currentPage = totalPages - 1;
 					
 					showingSaleDilemma = false;
 					
@@ -138,6 +140,7 @@ public class Inventory {
 					}
 					
 					Save();
+					ShopSettings.getInstance().save();
 				
 				}
 				
