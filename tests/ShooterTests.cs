@@ -158,10 +158,9 @@ public class ShooterTests
 		EnemyShip boss = Get<EnemyShip>(Waves, "boss");
 		Assert.True(boss.getBossStatus());
 		Assert.True(WaitFor(() => !boss.invincible, 5));
-		int boxes = host.ScreenText(true).Split("Box (").Length;
-		boss.health = 2;    // worn down: its health bar shows (three boxes)
+		boss.health = 2;    // worn down: its health bar shows (the red box, Screen.height/10-6 wide)
 		host.Frame();
-		Assert.Equal(boxes + 3, host.ScreenText(true).Split("Box (").Length);
+		Assert.Contains(EngineRuntime.LastFrameGUI, c => c.kind == "Box" && c.rect.width == UnityEngine.Screen.height / 10 - 6);
 		Assert.True(WaitFor(() => boss.bossDying, 5));
 		Assert.True(boss.alive);
 		Assert.True(WaitFor(() => ScoreKeeper.levelFinishedState == 1, 5));
