@@ -158,9 +158,12 @@ public class ShooterTests
 		EnemyShip boss = Get<EnemyShip>(Waves, "boss");
 		Assert.True(boss.getBossStatus());
 		Assert.True(WaitFor(() => !boss.invincible, 5));
-		boss.health = 2;    // worn down: its health bar shows (the red box, Screen.height/10-6 wide)
+		boss.health = 2;    // worn down: its health bar shows, three boxes
 		host.Frame();
-		Assert.Contains(EngineRuntime.LastFrameGUI, c => c.kind == "Box" && c.rect.width == UnityEngine.Screen.height / 10 - 6);
+		float bar = UnityEngine.Screen.height / 10 - 6;
+		Assert.Contains(EngineRuntime.LastFrameGUI, c => c.kind == "Box" && c.rect.width == bar + 2);   // grey frame
+		Assert.Contains(EngineRuntime.LastFrameGUI, c => c.kind == "Box" && c.rect.width == bar);       // red bar
+		Assert.Contains(EngineRuntime.LastFrameGUI, c => c.kind == "Box" && c.rect.width < bar / 10);   // yellow: 2 of 200 health left
 		Assert.True(WaitFor(() => boss.bossDying, 5));
 		Assert.True(boss.alive);
 		Assert.True(WaitFor(() => ScoreKeeper.levelFinishedState == 1, 5));
